@@ -264,6 +264,7 @@ namespace Ixlelin.UserPanel
 				_Entity.USECURITY_CODE4 = _PROJTPMEntity.ZSECURITY_CODE4 ;
 				_Entity.USECURITY_CODE5 = _PROJTPMEntity.ZSECURITY_CODE5 ;
 				_Entity.USECURITY_CODE6 = _PROJTPMEntity.ZSECURITY_CODE6 ;
+				_Entity.USECURITY_RIGHT = _PROJTPMEntity.ZSECURITY_RIGHT ;
 					
 				_Entity.DATA_STATUS_CODE = "Verified";
 			}
@@ -317,6 +318,7 @@ namespace Ixlelin.UserPanel
 				_Entity.USECURITY_CODE4 = _PROJTPMEntity.ZSECURITY_CODE4 ;
 				_Entity.USECURITY_CODE5 = _PROJTPMEntity.ZSECURITY_CODE5 ;
 				_Entity.USECURITY_CODE6 = _PROJTPMEntity.ZSECURITY_CODE6 ;
+				_Entity.USECURITY_RIGHT = _PROJTPMEntity.ZSECURITY_RIGHT ;
 				
 				_PROJTPMEntity.PJTP_CODE = _Entity.PJTP_CODE ;
 				_PROJTPMEntity.PJTP_NAME01 = _Entity.PJTP_NAME01 ;
@@ -376,6 +378,7 @@ namespace Ixlelin.UserPanel
 					_Entity.USECURITY_CODE4 = dataEntity.ZSECURITY_CODE4 ;
 					_Entity.USECURITY_CODE5 = dataEntity.ZSECURITY_CODE5 ;
 					_Entity.USECURITY_CODE6 = dataEntity.ZSECURITY_CODE6 ;
+					_Entity.USECURITY_RIGHT = dataEntity.ZSECURITY_RIGHT ;
 			
 					_Entity.DATA_STATUS_CODE = "Verified";
 				}else{					_Entity.Exceptions.Add(new LogisticException("PJTP_CODE","DataNotFd","" ));
