@@ -277,9 +277,9 @@ function zzPage(n,p){var f=document.getElementById('ZZForm');f.elements[n+'_Page
 				+ "input[readonly],textarea[readonly]{background:#eee}.zzexceptions{color:#b00}</style>"
 				+ "<script>" + Script + "</script></head><body>\n");
 			w.Write("<form id=\"ZZForm\" method=\"post\" action=\"" + Html.Attr(path) + "\">\n");
-			w.Write("<div class=\"zztabs\"><a href=\"#\" onclick=\"return zzPost('RETRIEVE,ACTIVETAB','VIEW')\">"
-				+ HttpUtility.HtmlEncode(UID_CODE) + "</a> [" + HttpUtility.HtmlEncode(VIEW_STATUS_CODE == "" ? "VIEW" : VIEW_STATUS_CODE) + "]</div>\n");
 			string status = VIEW_STATUS_CODE == "" ? "VIEW" : VIEW_STATUS_CODE;
+			w.Write("<div class=\"zztabs\"><a href=\"#\" onclick=\"return zzPost('RETRIEVE,ACTIVETAB','VIEW')\">"
+				+ HttpUtility.HtmlEncode(UID_CODE) + "</a> [" + HttpUtility.HtmlEncode(status) + "]</div>\n");
 			w.Write("<div class=\"zztoolbar\">");
 			foreach (VContexts button in _Buttons)
 				if (button.getValue("VIEW_STATUS_CODE").Split(',').Contains(status))
