@@ -144,7 +144,19 @@ namespace Dot.StreamObject
 
 		public List<T> RetrieveEntitys<T>(CriteriaRetrieve objCriteria) where T : EntityObject, new()
 		{
-			EntityMap map = EntityMap.Of(typeof(T));
+			return Retrieve(objCriteria, objCriteria.Top).Cast<T>().ToList();
+		}
+
+		/// <summary>The first entity that meets the criteria, or null.</summary>
+		public EntityObject RetrieveEntity(CriteriaRetrieve objCriteria)
+		{
+			return Retrieve(objCriteria, 1).FirstOrDefault();
+		}
+
+		/// <summary>The entities that meet the criteria, in its order, at most nTop (0 reads them all).</summary>
+		private List<EntityObject> Retrieve(CriteriaRetrieve objCriteria, int nTop)
+		{
+			EntityMap map = objCriteria.Map;
 			List<object> args = new List<object>();
 			StringBuilder sql = new StringBuilder("SELECT " + string.Join(", ", map.Columns.Keys) + " FROM " + map.Table);
 			string where = objCriteria.Root.ToSql(args);
@@ -152,27 +164,16 @@ namespace Dot.StreamObject
 				sql.Append(" WHERE ").Append(where);
 			if (objCriteria.Orders.Count > 0)
 				sql.Append(" ORDER BY ").Append(string.Join(", ", objCriteria.Orders));
-			if (objCriteria.Top > 0)
-				sql.Append(" LIMIT ").Append(objCriteria.Top);
-			List<T> result = new List<T>();
+			if (nTop > 0)
+				sql.Append(" LIMIT ").Append(nTop);
+			List<EntityObject> result = new List<EntityObject>();
 			foreach (Dictionary<string, object> row in Rows(sql.ToString(), args.ToArray()))
 			{
-				T entity = new T();
+				EntityObject entity = (EntityObject)Activator.CreateInstance(objCriteria.EntityType);
 				map.Load(entity, row);
 				result.Add(entity);
 			}
 			return result;
-		}
-
-		/// <summary>The first entity that meets the criteria, or null.</summary>
-		public EntityObject RetrieveEntity(CriteriaRetrieve objCriteria)
-		{
-			MethodInfo method = typeof(StreamContext).GetMethod("RetrieveEntitys").MakeGenericMethod(objCriteria.EntityType);
-			int top = objCriteria.Top;
-			objCriteria.Top = 1;
-			System.Collections.IList list = (System.Collections.IList)method.Invoke(this, new object[] { objCriteria });
-			objCriteria.Top = top;
-			return list.Count > 0 ? (EntityObject)list[0] : null;
 		}
 
 		/// <summary>Fills the entity from the row with its primary key; Verified tells if there was one.</summary>
