@@ -245,6 +245,7 @@ namespace Ixlelin.Framework.Business
 			Wxf wxf = new Wxf();
 			wxf.Columns.AddRange(q.AttributeMappings);
 			ZZCOLUMN column = new ZZCOLUMN { Trans = objTrans };
+			List<bool> isKey = q.AttributeMappings.Select(m => { column.getDefault(m.TableName, m.ColumnName); return column.PK_COLUMN_BIT; }).ToList();
 			for (; !rows.EOF; rows.MoveNext())
 			{
 				wxf.AddNew();
@@ -253,8 +254,7 @@ namespace Ixlelin.Framework.Business
 				{
 					AttributeMapping mapping = q.AttributeMappings[no];
 					wxf[mapping.Name] = rows[no];
-					column.getDefault(mapping.TableName, mapping.ColumnName);
-					if (column.PK_COLUMN_BIT)
+					if (isKey[no])
 						keys.Add(ZZGeneral.Base64Encoder(mapping.ColumnName + "=" + rows[no]));
 				}
 				wxf.PK_DATA = string.Join("|", keys);
