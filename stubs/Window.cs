@@ -251,7 +251,7 @@ function zzPage(n,p){var f=document.getElementById('ZZForm');f.elements[n+'_Page
 		public void AddToolBar(WebBTNS objButtons) { _Buttons = objButtons ?? new WebBTNS(); }
 
 		/// <summary>Loads the form's fields (all but display captions), the lookup box and its
-		/// column choice, and the grids' pages from the request.</summary>
+		/// column choice from the request. A grid loads its page in its own OnInit.</summary>
 		public void OnInit(HttpContext objHttpContext)
 		{
 			HttpRequest request = objHttpContext.Request;
@@ -265,8 +265,6 @@ function zzPage(n,p){var f=document.getElementById('ZZForm');f.elements[n+'_Page
 				if (_Lookup.XWebOption != null)
 					_Lookup.XWebOption.Text = request[_Lookup.XWebOption.Name] ?? "";
 			}
-			foreach (WebCellsPanel grid in _Grids)
-				grid.OnInit(objHttpContext);
 		}
 
 		public void Render(HtmlTextWriter w)
