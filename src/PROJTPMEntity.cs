@@ -42,7 +42,3 @@ namespace Ixlelin.Entity
 namespace Ixlelin.Entity.PJ
 {
 }
-
-namespace Ixlelin.Framework.Exceptions
-{
-}

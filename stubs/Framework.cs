@@ -164,3 +164,11 @@ namespace Ixlelin.Framework
 		}
 	}
 }
+
+namespace Ixlelin.Framework.Exceptions
+{
+	// A namespace only exists for another assembly when a type stands in it.
+	internal static class NamespaceMarker
+	{
+	}
+}

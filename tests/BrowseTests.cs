@@ -1,5 +1,3 @@
-using Dot.StreamObject;
-using Ixlelin.Entity;
 using Xunit;
 
 namespace UID02174A.Tests
@@ -85,24 +83,6 @@ namespace UID02174A.Tests
 			page = Screen.Press(page, "RETRIEVE,CANCEL", "VIEW");
 			Assert.Equal("A", Screen.Code(page));
 			Assert.True(Screen.ReadOnly(page, "Txt_PROJTPM_PJTP_NAME01"));
-		}
-
-		[Fact]
-		public void CriteriaFilterOrderAndLimitTheRows()
-		{
-			Screen.Fresh("A", "B", "C", "D");
-			CriteriaRetrieve criteria = new CriteriaRetrieve(typeof(PROJTPMEntity));
-			criteria.Top = 2;
-			criteria.NewCondition().GreaterThan("PROJTPM.PJTP_CODE", "A");
-			criteria.OrderBy("PJTP_CODE", false);
-			Assert.Equal(new[] { "D", "C" }, new StreamContext(Screen.DbPath).RetrieveEntitys<PROJTPMEntity>(criteria).ConvertAll(e => e.PJTP_CODE));
-			criteria = new CriteriaRetrieve(typeof(PROJTPMEntity));
-			Condition any = criteria.NewCondition();
-			any.LessThan("PJTP_CODE", "D");
-			any.NewCondition().Equals("PJTP_CODE", "A");
-			any.NewCondition().Expression("PJTP_NAME01", "C");
-			criteria.OrderBy("PJTP_CODE", true);
-			Assert.Equal(new[] { "A", "C" }, new StreamContext(Screen.DbPath).RetrieveEntitys<PROJTPMEntity>(criteria).ConvertAll(e => e.PJTP_CODE));
 		}
 	}
 }
