@@ -76,7 +76,7 @@ namespace Ixlelin.UserPanel
 					_XEventArgs.Data["LOOKUP_DATA"] = _UID02174AV.ZZLookup;
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "PJTP_CODE";
 					_UID02174AV.ZZPanels["UID02174A", "lookup"] = _UID02174AV.ZZLookup;
-					_UID02174AV.ZZPanels["UID02174A", "column"] = _UID02174AV.ZZLookup;
+					_UID02174AV.ZZPanels["UID02174A", "column"] = "PJTP_CODE";
 				}
 			}
 			else if (cDefined_Code == "PICKUP")
@@ -281,6 +281,7 @@ namespace Ixlelin.UserPanel
 			catch (Exception xe)
 			{
 				ZZTrace.Error(ZFILE_NAME, xe);
+				_UID02174AV.Exceptions.Add(new LogisticException("UID02174A", "Error", xe.Message));
 				try
 				{
 					Trans.RollBack();

@@ -116,7 +116,7 @@ namespace Ixlelin.UserPanel
 
 			QueryRows rows = new QueryRows(Trans);
 			rows.CommandText = q.SQLStatement ;
-			rows.Top = 10 ;
+			rows.Top = objEventArgs.Top ;
 			rows.Open();
 			Wxf _wxf = new Wxf();
 			_wxf.XDeclareStart();

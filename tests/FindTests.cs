@@ -84,6 +84,10 @@ namespace UID02174A.Tests
 			Assert.Equal("Plant", Screen.Field(page, "Txt_Quick_Value"));
 			Assert.Equal("T03", Screen.Code(page));
 			Assert.Equal(7, GridCodes(page).Length);
+			page = Screen.Press(page, "RETRIEVE,LOOKUP", "VIEW", "Txt_Quick_Value", "T05", "Txt_Quick_Field", "");
+			page = Screen.Press(Screen.Press(page, "RETRIEVE,NEXT", "VIEW"), "RETRIEVE,ACTIVETAB", "VIEW");
+			Assert.Equal("T06", Screen.Code(page));
+			Assert.Equal(new[] { "T05" }, GridCodes(page));
 		}
 
 		[Fact]
@@ -100,7 +104,7 @@ namespace UID02174A.Tests
 			Assert.Equal("remark 21", found.Wxf.Rows[0]["PJTP_RMKS"]);
 			string page = Screen.Press(Screen.Request("ZZLiveBlock=DEMO"), "RETRIEVE,PICKUP", "VIEW", "ZZEventOpts", (string)found.Wxf.Rows[1]["PK_DATA"]);
 			Assert.Equal("T06", Screen.Code(page));
-			Assert.Equal(10, model.Search(new XEventArgs(), new UID02174AE()).Wxf.Rows.Count);
+			Assert.Equal(15, model.Search(new XEventArgs { Top = 15 }, new UID02174AE()).Wxf.Rows.Count);
 		}
 	}
 }

@@ -50,6 +50,11 @@ namespace UID02174A.Tests
 			page = Screen.Press(page, "ADDNEW", "VIEW", "Txt_PROJTPM_PJTP_CODE", "A", "Txt_PROJTPM_PJTP_NAME01", "Other");
 			Assert.Equal("PJTP_CODE DataExist A", Screen.Exceptions(page));
 			Assert.StartsWith("A|Name A|", Row(db, "A"));
+			db.Execute("CREATE TRIGGER REFUSE BEFORE INSERT ON PROJTPM BEGIN SELECT RAISE(ABORT, 'not now'); END");
+			page = Screen.Press(page, "ADDNEW", "VIEW", "Txt_PROJTPM_PJTP_CODE", "B");
+			Assert.StartsWith("UID02174A Error", Screen.Exceptions(page));
+			Assert.Contains("not now", Screen.Exceptions(page));
+			Assert.Null(Row(db, "B"));
 		}
 
 		[Fact]
