@@ -304,7 +304,6 @@ namespace Ixlelin.UserPanel
 		{
 			_UID02174AV.OnInit(objHttpContext);
 			DbName = _UID02174AV.DbName;
-			DbName = _UID02174AV.DbName;
 			ZZEventArgs = _UID02174AV.ZZEventArgs;
 			ZZVIEW_STATUS_CODE = _UID02174AV.ZZVIEW_STATUS_CODE;
 			_UID02174AM.ZZLOGON_ID = _UID02174AV.ZZLOGON_ID;
