@@ -120,8 +120,7 @@ namespace Ixlelin.UserPanel
 			rows.Open();
 			Wxf _wxf = new Wxf();
 			_wxf.XDeclareStart();
-			foreach( AttributeMapping mapping in q.AttributeMappings ) {
-				AttributeMapping _AttributeMapping = mapping;
+			foreach( AttributeMapping _AttributeMapping in q.AttributeMappings ) {
 				_wxf.XDeclare(_AttributeMapping);
 			}	
 			_wxf.XDeclareFinal();
@@ -134,8 +133,7 @@ namespace Ixlelin.UserPanel
 			
 				_wxf.AddNew();
 				int no =0;	
-				foreach( AttributeMapping mapping in q.AttributeMappings ) {
-					AttributeMapping _AttributeMapping = mapping;
+				foreach( AttributeMapping _AttributeMapping in q.AttributeMappings ) {
 					object no1 = rows[no];
 					_wxf[_AttributeMapping.Name] = no1;
 					_ZZCOLUMN.getDefault(_AttributeMapping.TableName ,_AttributeMapping.ColumnName);
@@ -248,7 +246,7 @@ namespace Ixlelin.UserPanel
 			   		_Entity.DATA_STATUS_CODE = "Verified";
 				}	//process cancel	
 			}else{	
-		  		PROJTPMEntity _PROJTPMEntity = (PROJTPMEntity) _PROJTPMEntitys[0];
+		  		PROJTPMEntity _PROJTPMEntity = _PROJTPMEntitys[0];
 			    ZZTrace.IXLELIN_DEBUG_LOG = true ;
 				_Entity.PJTP_CODE = _PROJTPMEntity.PJTP_CODE ;
 				_Entity.PJTP_NAME01 = _PROJTPMEntity.PJTP_NAME01 ;

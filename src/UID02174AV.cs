@@ -424,15 +424,15 @@ namespace Ixlelin.UserPanel
                 // The control is chosen from CDF_TP_CODE: "D" gives a date box, "L" a check box
                 // and "N" a float box. Any other value, including an empty one, falls back to a
                 // text box.
-                if (objConxt.getValue("CDF_TP_CODE") == ("D"))
+                if (objConxt.getValue("CDF_TP_CODE") == "D")
                 {
                     Dws = new WebDateBox();
                 }
-                else if (objConxt.getValue("CDF_TP_CODE") == ("L"))
+                else if (objConxt.getValue("CDF_TP_CODE") == "L")
                 {
                     Dws = new WebCheckBox();
                 }
-                else if (objConxt.getValue("CDF_TP_CODE") == ("N"))
+                else if (objConxt.getValue("CDF_TP_CODE") == "N")
                 {
                     Dws = new WebFloatBox();
                 }
@@ -580,7 +580,6 @@ namespace Ixlelin.UserPanel
             // fixed to the screen code.
             objPROJTPM_XUID_CODE.Text = "UID02174A";
             oXForm.AuthObject(objPROJTPM_XUID_CODE);
-            String lbl_PROJTPM_XUID_CODE = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
             //Dependency
 			objXDepend.Process();
             oXForm.AddXDepend(objXDepend.Depends);
