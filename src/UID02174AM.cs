@@ -100,13 +100,13 @@ namespace Ixlelin.UserPanel
 				_Entity.Exceptions.Add(new LogisticException("UID02174A","NotAccessRight",""));
 				return _Entity;
 			}			
-			ZZSQLStatement zZSQLStatement = new ZZSQLStatement();
-			zZSQLStatement.Trans = Trans;	
-			zZSQLStatement.UID_CODE = "UID02174A";	
-			zZSQLStatement.ZZLiveBlock = ZZLiveBlock;	
-			zZSQLStatement.Restrict = objEventArgs.Top+1 ;
-			zZSQLStatement.Process("QID02174A");	 
-			ZZQLite q = zZSQLStatement.oZZQLite;
+			ZZSQLStatement objZZSQLStatement = new ZZSQLStatement();
+			objZZSQLStatement.Trans = Trans;	
+			objZZSQLStatement.UID_CODE = "UID02174A";	
+			objZZSQLStatement.ZZLiveBlock = ZZLiveBlock;	
+			objZZSQLStatement.Restrict = objEventArgs.Top+1 ;
+			objZZSQLStatement.Process("QID02174A");	 
+			ZZQLite q = objZZSQLStatement.oZZQLite;
 			q.AddXWhereClause( "" ,objEventArgs.Data["T1"],objEventArgs.Data["V1"]);
 			q.AddXWhereClause( "" ,objEventArgs.Data["T2"],objEventArgs.Data["V2"]);
 			q.AddXWhereClause( "" ,objEventArgs.Data["T3"],objEventArgs.Data["V3"]);
@@ -134,13 +134,13 @@ namespace Ixlelin.UserPanel
 				_wxf.AddNew();
 				int no =0;	
 				foreach( AttributeMapping _AttributeMapping in q.AttributeMappings ) {
-					object no1 = rows[no];
-					_wxf[_AttributeMapping.Name] = no1;
+					object value = rows[no];
+					_wxf[_AttributeMapping.Name] = value;
 					_ZZCOLUMN.getDefault(_AttributeMapping.TableName ,_AttributeMapping.ColumnName);
 					if( _ZZCOLUMN.PK_COLUMN_BIT )
 					{
 						if( P_DATA != "" ) P_DATA = P_DATA + "|";
-						P_DATA = P_DATA + ZZGeneral.Base64Encoder(_AttributeMapping.ColumnName + "=" + no1);
+						P_DATA = P_DATA + ZZGeneral.Base64Encoder(_AttributeMapping.ColumnName + "=" + value);
 					}	
 					no++ ;		
 				}			
@@ -422,7 +422,7 @@ namespace Ixlelin.UserPanel
 			return _Entity;
 		}			
 		
-		public UID02174AE UserDefine(XEventArgs cMethod,UID02174AE _Entity)
+		public UID02174AE UserDefine(XEventArgs objEventArgs,UID02174AE _Entity)
 		{
 			return _Entity;
 		}

@@ -82,7 +82,7 @@ namespace Ixlelin.UserPanel
         private WebCaption objPROJTPM_XUID_CODE = new WebCaption();
 		#endregion
 		#region Declare DEF_CDF
-		private List<AComponent> _ZZCDFElect = new List<AComponent>();
+		private List<AComponent> _ZZCDFControls = new List<AComponent>();
 		#endregion
 		#region Declare XDepend
 		#endregion
@@ -277,19 +277,19 @@ namespace Ixlelin.UserPanel
             _DocsPermission.Trans = Trans;
 			// The panel collection is built from the screen code and replaces the empty one set at
 			// field initialisation. The window must get it before the form and grid are added.
-			dbTab objtaTab = new dbTab();
-            objtaTab.UID_CODE = UID_CODE;
-            objtaTab.Trans = Trans;
-            objtaTab.Create();
-            objWebPanels = objtaTab.Panels;
+			dbTab objTab = new dbTab();
+            objTab.UID_CODE = UID_CODE;
+            objTab.Trans = Trans;
+            objTab.Create();
+            objWebPanels = objTab.Panels;
             oWindow.AddPanels(objWebPanels);
             oWindow.Trans = Trans;
             oWindow.ZZLiveBlock = ZZLiveBlock;
             oWindow.LOGON_LANG = LOGON_LANG;
             //主檔相關參數
 
-            ZZSetting objtSetting = new ZZSetting();
-            objtSetting.Trans = Trans;
+            ZZSetting objSetting = new ZZSetting();
+            objSetting.Trans = Trans;
             
             // Captions are loaded once here. Every Caption call below depends on this having run
             // first.
@@ -306,8 +306,8 @@ namespace Ixlelin.UserPanel
             // The setting defaults to "YES". When it is on, the any-column choice is added ahead
             // of the column entries, so it is the first option shown, and the option list's status
             // becomes HIDDEN.
-            bool bol_KeyField = objtSetting.getBoolean("ZZLOOKUP_ANY_COLUMN", "YES");
-            if (bol_KeyField)
+            bool bol_AnyColumn = objSetting.getBoolean("ZZLOOKUP_ANY_COLUMN", "YES");
+            if (bol_AnyColumn)
             {
 				_WebOption.Add("ZZLOOKUP_ANY_COLUMN", _Captions.Caption(UID_CODE, "lbl_ZZLOOKUP_ANY_COLUMN"));
                 _WebOption.STATUS_CODE = "HIDDEN";
@@ -418,7 +418,7 @@ namespace Ixlelin.UserPanel
             // Process must run before ZZCDFS is enumerated. If no user-defined fields are
             // configured, the loop adds nothing and the form keeps only the fixed fields.
             objZZCDF.Process();
-			AComponent Dws;
+			AComponent objCDFControl;
             foreach (VContexts objConxt in objZZCDF.ZZCDFS)
             {
                 // The control is chosen from CDF_TP_CODE: "D" gives a date box, "L" a check box
@@ -426,54 +426,54 @@ namespace Ixlelin.UserPanel
                 // text box.
                 if (objConxt.getValue("CDF_TP_CODE") == "D")
                 {
-                    Dws = new WebDateBox();
+                    objCDFControl = new WebDateBox();
                 }
                 else if (objConxt.getValue("CDF_TP_CODE") == "L")
                 {
-                    Dws = new WebCheckBox();
+                    objCDFControl = new WebCheckBox();
                 }
                 else if (objConxt.getValue("CDF_TP_CODE") == "N")
                 {
-                    Dws = new WebFloatBox();
+                    objCDFControl = new WebFloatBox();
                 }
                 else
                 {
-                    Dws = new WebTextBox();
+                    objCDFControl = new WebTextBox();
                 }
 
                 // The control name is built from CDF_CODE, so each CDF_CODE must be unique on this
                 // screen for the names to stay distinct.
-                Dws.Name = "Txt_CDF_" + objConxt.getValue("CDF_CODE");
-                Dws.Length = objConxt.getInteger("CDF_LENGTH");
-                Dws.Height = 1;
-                Dws.Decimal_Point = objConxt.getInteger("DECIMAL_POINT");
-                Dws.STATUS_CODE = objConxt.getValue("STATUS_CODE");
+                objCDFControl.Name = "Txt_CDF_" + objConxt.getValue("CDF_CODE");
+                objCDFControl.Length = objConxt.getInteger("CDF_LENGTH");
+                objCDFControl.Height = 1;
+                objCDFControl.Decimal_Point = objConxt.getInteger("DECIMAL_POINT");
+                objCDFControl.STATUS_CODE = objConxt.getValue("STATUS_CODE");
                 // Compulsory is the inverse of COLUMN_NULLABLE, so a non-nullable column becomes a
                 // required field.
-                Dws.Compulsory = !objConxt.getBoolean("COLUMN_NULLABLE");
+                objCDFControl.Compulsory = !objConxt.getBoolean("COLUMN_NULLABLE");
                 
                 // Without a LABEL_ID, the stored CDF_NAME01 text is used as the caption as it is.
                 // With one, the caption comes from the caption table, like the fixed fields.
                 if (objConxt.getValue("LABEL_ID") == "")
                 {
-                    Dws.Caption = objConxt.getValue("CDF_NAME01");
+                    objCDFControl.Caption = objConxt.getValue("CDF_NAME01");
                 }
                 else
                 {
-                    Dws.Caption = _Captions.Caption(UID_CODE, objConxt.getValue("LABEL_ID"));
+                    objCDFControl.Caption = _Captions.Caption(UID_CODE, objConxt.getValue("LABEL_ID"));
                 }
 
-                Dws.COLSPAN = 1;
-                Dws.ROWSPAN = 1;
+                objCDFControl.COLSPAN = 1;
+                objCDFControl.ROWSPAN = 1;
                 // ORDINAL places the field among the fixed ones. For example, 105000 would sit
                 // between the name (103000) and the remarks (107000).
-                Dws.Index = objConxt.getInteger("ORDINAL");
-                Dws.NEW_LINE = true;
-                Dws.NEW_CELL = true;
-                Dws.LINE_REVEAL = false;
-                // Each created control is also kept in _ZZCDFElect, apart from the form.
-                _ZZCDFElect.Add(Dws);
-                oXForm.AddObject(Dws);
+                objCDFControl.Index = objConxt.getInteger("ORDINAL");
+                objCDFControl.NEW_LINE = true;
+                objCDFControl.NEW_CELL = true;
+                objCDFControl.LINE_REVEAL = false;
+                // Each created control is also kept in _ZZCDFControls, apart from the form.
+                _ZZCDFControls.Add(objCDFControl);
+                oXForm.AddObject(objCDFControl);
             }
 
             // The security and audit fields are registered only when this logon has the
